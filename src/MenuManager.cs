@@ -208,12 +208,14 @@ public class MenuManager : MonoBehaviour
     public void notEnoughCoins()
     {
         openedBuyCoinsFromNoCoins = true;
+        openedBuyCoinsFromNoCoinsToLevel = false;
         openDialog(buyCoinsDialog);
     }
 
     public void notEnoughCoinsForLevel()
     {
         openedBuyCoinsFromNoCoinsToLevel = true;
+        openedBuyCoinsFromNoCoins = false;
         openDialog(buyCoinsDialog);
     }
 

@@ -15,7 +15,7 @@ public class SaveManager
 	public static void LoadSettings()
 	{
 		Globals.sensitivity = SaveHelper.LoadFloat(SaveConstants.sensitivity, 0.5f);
-		Globals.controlMode = (Globals.ControlMode) SaveHelper.LoadInt(SaveConstants.controlMode, (int) Globals.ControlMode.BUTTON);
+		Globals.controlMode = (Globals.ControlMode) SaveHelper.LoadInt(SaveConstants.controlMode, (int) Globals.ControlMode.TOUCH);
 		
 		Globals.hasRemoveAds = SaveHelper.LoadBool(SaveConstants.hasRemoveAds, false);
 		Globals.hasDoubleCoins = SaveHelper.LoadBool(SaveConstants.hasDoubleCoin, false);
