@@ -1,6 +1,6 @@
 // Stand-ins for the in-app store plug-in and Google Play Games. The store answers every purchase
 // unpaid and lists nothing as bought; it has no paid mode. Play Games signs in a local player and
-// keeps the submitted scores on this machine.
+// keeps the scores submitted during the run.
 using System;
 using System.Collections.Generic;
 using System.Linq;
