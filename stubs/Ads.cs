@@ -16,11 +16,7 @@ public static class Chartboost
 
 	public static void init(string androidAppId, string androidAppSignature, string iosAppId, string iosAppSignature, bool shouldRequestInterstitialsInFirstSession) { }
 
-	public static void cacheInterstitial(string location)
-	{
-		cached.Add("interstitial " + location);
-		didCacheInterstitialEvent?.Invoke(location);
-	}
+	public static void cacheInterstitial(string location) => Cache("interstitial", location, didCacheInterstitialEvent);
 
 	public static bool hasCachedInterstitial(string location) => cached.Contains("interstitial " + location);
 
@@ -33,11 +29,7 @@ public static class Chartboost
 		}
 	}
 
-	public static void cacheRewardedVideo(string location)
-	{
-		cached.Add("rewarded video " + location);
-		didCacheRewardedVideoEvent?.Invoke(location);
-	}
+	public static void cacheRewardedVideo(string location) => Cache("rewarded video", location, didCacheRewardedVideoEvent);
 
 	public static bool hasCachedRewardedVideo(string location) => cached.Contains("rewarded video " + location);
 
@@ -52,17 +44,19 @@ public static class Chartboost
 		}
 	}
 
-	public static void cacheMoreApps(string location)
-	{
-		cached.Add("more apps " + location);
-		didCacheMoreAppsEvent?.Invoke(location);
-	}
+	public static void cacheMoreApps(string location) => Cache("more apps", location, didCacheMoreAppsEvent);
 
 	public static void showMoreApps(string location)
 	{
 		if (!Show("more apps", location)) {
 			didFailToCacheMoreAppsEvent?.Invoke(location, "nothing cached");
 		}
+	}
+
+	static void Cache(string kind, string location, Action<string> cachedEvent)
+	{
+		cached.Add(kind + " " + location);
+		cachedEvent?.Invoke(location);
 	}
 
 	static bool Show(string kind, string location)
