@@ -177,6 +177,7 @@ public static class Program
 			UISprite sprite = o.GetComponent<UISprite>();
 			UIButton button = o.GetComponent<UIButton>();
 			TrafficMoverC car = o.GetComponent<TrafficMoverC>();
+			InGameInputManager input = o.GetComponent<InGameInputManager>();
 			if (label != null && label.text != null) {
 				widgets.Append("\n" + o.name + ": " + label.text);
 			} else if (slider != null) {
@@ -185,6 +186,9 @@ public static class Program
 				widgets.Append("\n" + o.name + ": " + sprite.color);
 			} else if (button != null) {
 				widgets.Append("\n" + o.name + ": " + (button.isEnabled ? "enabled" : "disabled"));
+			} else if (input != null) {
+				widgets.Append("\n" + o.name + ": tilt " + input.horizontalTilt.ToString("0.00", CultureInfo.InvariantCulture) + ", "
+					+ input.verticalTilt.ToString("0.00", CultureInfo.InvariantCulture) + (input.screenFireTouched ? ", firing" : ""));
 			} else if (car != null) {
 				if (Driving(car)) {
 					widgets.Append("\n" + o.name + ": lane " + car.getLaneNo() + ", z " + car.getPosZ().ToString("0.0"));
