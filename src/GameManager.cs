@@ -155,7 +155,7 @@ public class GameManager : MonoBehaviour
         {
             comboTimer -= Time.deltaTime;
             
-            if (comboTimer < 0 && comboIndicatorActive)
+            if (comboTimer < 0)
             {
                 curCombo = 0;
                 comboIndicatorActive = false;

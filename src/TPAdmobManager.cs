@@ -56,7 +56,7 @@ public class TPAdmobManager {
 		
 		forceShowAd = forceShow;
 		
-		if (!forceShow && !HasCachedInsterstitial()) {
+		if (forceShow || !HasCachedInsterstitial()) {
 			AdMob.requestInterstital(androidInterstitialId, ADMOB_INTERSTITIAL_IOS_ID);		
 		}
 		

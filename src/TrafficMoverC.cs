@@ -31,7 +31,7 @@ public class TrafficMoverC : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		transform.Translate(0, 0, direction*speed*Time.deltaTime);
+		transform.Translate(0, 0, direction*speed*Time.deltaTime, Space.World);
 		// Cars moving forward despawn past z 800, and reversed cars below z 50.
 		if (direction == 1) {
 			if (transform.position.z > 800) {

@@ -146,7 +146,12 @@ namespace UnityEngine
 		/// <summary>No parent hierarchy: the local position is the position.</summary>
 		public Vector3 localPosition { get => position; set => position = value; }
 
-		public void Translate(float x, float y, float z) => position = new Vector3(position.x + x, position.y + y, position.z + z);
+		/// <summary>In Self space the step turns with the rotation about y, the only turn that src/ makes.</summary>
+		public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
+		{
+			double yaw = relativeTo == Space.Self ? rotation.eulerAngles.y * Math.PI / 180 : 0;
+			position = new Vector3(position.x + (float) (x * Math.Cos(yaw) + z * Math.Sin(yaw)), position.y + y, position.z + (float) (z * Math.Cos(yaw) - x * Math.Sin(yaw)));
+		}
 
 		public void Rotate(Vector3 eulers) =>
 			rotation.eulerAngles = new Vector3((rotation.eulerAngles.x + eulers.x) % 360, (rotation.eulerAngles.y + eulers.y) % 360, (rotation.eulerAngles.z + eulers.z) % 360);
@@ -215,6 +220,8 @@ namespace UnityEngine
 	}
 
 	public enum KeyCode { Escape, F9 }
+
+	public enum Space { World, Self }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 

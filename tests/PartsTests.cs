@@ -163,6 +163,8 @@ public class AdChoiceTests : GameTest
 		Printed();
 		PopupAdManager.ShowPopupAd();
 		Assert.Contains("[AdMob] interstitial shown", Printed());
+		TPAdmobManager.RequestInterstitial(true);
+		Assert.Contains("[AdMob] interstitial shown", Printed());
 
 		Globals.hasRemoveAds = true;
 		Globals.shouldDisplayAd = true;

@@ -208,6 +208,9 @@ public class RoundTests : GameTest
 		Globals.hasDoubleCoins = false;
 		Assert.Equal(("800", "13", "+5 SEC"), (Text("score_text"), Text("coins_text"), Text("WowText_Time")));
 		Assert.Equal(timeLeft + 5, float.Parse(Text("time_text")), 0.15);
+
+		Run("wait 3", "shoot");
+		Assert.Equal(("900", "1x"), (Text("score_text"), Text("comboText")));
 	}
 
 	[Fact]
