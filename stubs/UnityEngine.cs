@@ -149,8 +149,8 @@ namespace UnityEngine
 		/// <summary>In Self space the step turns with the rotation about y, the only turn that src/ makes.</summary>
 		public void Translate(float x, float y, float z, Space relativeTo = Space.Self)
 		{
-			double yaw = relativeTo == Space.Self ? rotation.eulerAngles.y * Math.PI / 180 : 0;
-			position = new Vector3(position.x + (float) (x * Math.Cos(yaw) + z * Math.Sin(yaw)), position.y + y, position.z + (float) (z * Math.Cos(yaw) - x * Math.Sin(yaw)));
+			double yaw = relativeTo == Space.Self ? rotation.eulerAngles.y * Math.PI / 180 : 0, cos = Math.Cos(yaw), sin = Math.Sin(yaw);
+			position = new Vector3(position.x + (float) (x * cos + z * sin), position.y + y, position.z + (float) (z * cos - x * sin));
 		}
 
 		public void Rotate(Vector3 eulers) =>
