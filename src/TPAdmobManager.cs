@@ -56,7 +56,7 @@ public class TPAdmobManager {
 		
 		forceShowAd = forceShow;
 		
-		if (forceShow || !HasCachedInsterstitial()) {
+		if (forceShow || !HasCachedInterstitial()) {
 			AdMob.requestInterstital(androidInterstitialId, ADMOB_INTERSTITIAL_IOS_ID);		
 		}
 		
@@ -73,7 +73,7 @@ public class TPAdmobManager {
 		forceShowAd = false;
 	}
 	
-	public static bool HasCachedInsterstitial() {
+	public static bool HasCachedInterstitial() {
 		if (Globals.hasRemoveAds) {
 			return false;
 		}
