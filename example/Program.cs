@@ -165,7 +165,7 @@ public static class Program
 	static T Find<T>(Func<T, bool> match = null) where T : class =>
 		Player.scene.Where(o => o.activeSelf).Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null && (match == null || match(c)));
 
-	static bool Driving(TrafficMoverC car) => car.enabled && car.getPosZ() > -1000;
+	public static bool Driving(TrafficMoverC car) => car.enabled && car.getPosZ() > -1000;
 
 	/// <summary>What the screen shows: the level, the active objects, the widgets' values and the driving cars.</summary>
 	public static string Show()

@@ -44,7 +44,7 @@ public abstract class GameTest
 	protected static string Text(string label) => Get<UILabel>(label).text;
 
 	protected static TrafficMoverC[] DrivingCars() =>
-		Player.scene.Select(o => o.GetComponent<TrafficMoverC>()).Where(c => c != null && c.enabled && c.getPosZ() > -1000).ToArray();
+		Player.scene.Select(o => o.GetComponent<TrafficMoverC>()).Where(c => c != null && Program.Driving(c)).ToArray();
 
 	/// <summary>What the game printed since the last call.</summary>
 	protected string Printed()
